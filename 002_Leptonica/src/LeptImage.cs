@@ -1,0 +1,674 @@
+using System;
+using System.Drawing;
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.Versioning;
+using Leptonica;
+
+namespace Leptonica;
+
+public partial class LeptImage : IDisposable
+{
+	protected unsafe Pix* pix;
+
+	private bool _disposed;
+
+	/// <summary>
+	/// Takes ownership of ptr. A null ptr from a failed native call gives an empty image: getters
+	/// return 0 and ToBitmap returns null.
+	/// </summary>
+	protected unsafe LeptImage(Pix* ptr)
+	{
+		pix = ptr;
+	}
+
+	public unsafe LeptImage(Bitmap bitmap)
+	{
+		Pix* inpix;
+		if (bitmap != null)
+		{
+			// A null bitmap leaves pix null instead of being passed to Module1.adl.
+			inpix = Module1.adl((System.Drawing.Bitmap)bitmap);
+		}
+		else
+		{
+			Pix* intPtr = null;
+			inpix = intPtr;
+		}
+
+		pix = inpix;
+	}
+
+	public unsafe LeptImage(int width, int height, int depth)
+	{
+		pix = Module1.pixCreate(width, height, depth);
+	}
+
+	/// <summary>
+	/// Empty image. Every getter below checks for a null pix and returns 0, null or IntPtr.Zero.
+	/// </summary>
+	public unsafe LeptImage()
+	{
+		pix = null;
+	}
+
+	private void ReleaseOnDispose()
+	{
+		// Makes a second Dispose call a no-op, so Close runs once on this path.
+		if (!_disposed)
+		{
+			Close();
+			_disposed = true;
+		}
+	}
+
+	private void ReleaseOnFinalize()
+	{
+		Close();
+	}
+
+	protected bool _IsDisposed
+	{
+		[return: MarshalAs(UnmanagedType.U1)]
+		get { return _disposed; }
+		[param: MarshalAs(UnmanagedType.U1)]
+		set { _disposed = value; }
+	}
+
+	public System.Drawing.Bitmap ToBitmap(Size size, [MarshalAs(UnmanagedType.U1)] bool smooth)
+	{
+		return ToBitmap(size.Width, size.Height, smooth);
+	}
+
+	public unsafe System.Drawing.Bitmap ToBitmap()
+	{
+		Pix* intPtr = pix;
+		System.Drawing.Bitmap result;
+		if (intPtr != null)
+		{
+			result = Module1.adh((Pix*)intPtr);
+		}
+		else
+		{
+			System.Drawing.Bitmap bitmap = null;
+			result = bitmap;
+		}
+
+		return result;
+	}
+
+	public System.Drawing.Bitmap Thumbnail(Size size)
+	{
+		return Thumbnail(size.Width, size.Height);
+	}
+
+	public Size Size => new Size(Width, Height);
+
+	public unsafe int Width
+	{
+		get
+		{
+			Pix* intPtr = pix;
+			int result;
+			if (intPtr != null)
+			{
+				result = Module1.pixGetWidth((Pix*)intPtr);
+			}
+			else
+			{
+				int num = 0;
+				result = num;
+			}
+
+			return result;
+		}
+		set { Module1.pixSetWidth(pix, value); }
+	}
+
+	public unsafe int Height
+	{
+		get
+		{
+			Pix* intPtr = pix;
+			int result;
+			if (intPtr != null)
+			{
+				result = Module1.pixGetHeight((Pix*)intPtr);
+			}
+			else
+			{
+				int num = 0;
+				result = num;
+			}
+
+			return result;
+		}
+		set { Module1.pixSetHeight(pix, value); }
+	}
+
+	public unsafe int Depth
+	{
+		get
+		{
+			Pix* intPtr = pix;
+			int result;
+			if (intPtr != null)
+			{
+				result = Module1.pixGetDepth((Pix*)intPtr);
+			}
+			else
+			{
+				int num = 0;
+				result = num;
+			}
+
+			return result;
+		}
+		set { Module1.pixSetDepth(pix, value); }
+	}
+
+	public unsafe int HorizontalResolution
+	{
+		get
+		{
+			Pix* intPtr = pix;
+			int result;
+			if (intPtr != null)
+			{
+				// Reads the Pix field at byte offset 24 directly, so this depends on the native
+				// struct layout matching the Leptonica build.
+				result = *(int*)((byte*)(nint)intPtr + 24);
+			}
+			else
+			{
+				int num = 0;
+				result = num;
+			}
+
+			return result;
+		}
+	}
+
+	public unsafe int VerticalResolution
+	{
+		get
+		{
+			Pix* intPtr = pix;
+			int result;
+			if (intPtr != null)
+			{
+				// Same raw read as HorizontalResolution, at offset 28.
+				result = *(int*)((byte*)(nint)intPtr + 28);
+			}
+			else
+			{
+				int num = 0;
+				result = num;
+			}
+
+			return result;
+		}
+	}
+
+	public unsafe int SamplesPerPixel
+	{
+		get
+		{
+			Pix* intPtr = pix;
+			int result;
+			if (intPtr != null)
+			{
+				result = Module1.pixGetSpp((Pix*)intPtr);
+			}
+			else
+			{
+				int num = 0;
+				result = num;
+			}
+
+			return result;
+		}
+	}
+
+	public unsafe int WordsPerLine
+	{
+		get
+		{
+			Pix* intPtr = pix;
+			int result;
+			if (intPtr != null)
+			{
+				result = Module1.pixGetWpl((Pix*)intPtr);
+			}
+			else
+			{
+				int num = 0;
+				result = num;
+			}
+
+			return result;
+		}
+	}
+
+	/// <summary>
+	/// Points into native pixel memory that this object owns. It is valid only until Dispose. Each
+	/// row is WordsPerLine 32-bit words, e.g. width 100 at depth 1 gives (100*1+31)/32 = 4 words,
+	/// 16 bytes.
+	/// </summary>
+	public unsafe IntPtr Data
+	{
+		get
+		{
+			Pix* intPtr = pix;
+			IntPtr result;
+			if (intPtr != null)
+			{
+				IntPtr intPtr2 = new IntPtr(Module1.pixGetData((Pix*)intPtr));
+				result = intPtr2;
+			}
+			else
+			{
+				IntPtr zero = IntPtr.Zero;
+				result = zero;
+			}
+
+			return result;
+		}
+	}
+
+	public LeptImage ClipRectangle(Rectangle rect)
+	{
+		return ClipRectangle(rect.Left, rect.Top, rect.Width, rect.Height);
+	}
+
+	/// <summary>
+	/// pixClone returns the same Pix with its reference count raised, so writes through either
+	/// object's Data show in both.
+	/// </summary>
+	public unsafe LeptImage Clone()
+	{
+		return new LeptImage(Module1.pixClone(pix));
+	}
+
+	/// <summary>
+	/// pixCopy with a null destination allocates an independent copy of the pixels.
+	/// </summary>
+	public unsafe LeptImage Copy()
+	{
+		return new LeptImage(Module1.pixCopy(null, pix));
+	}
+
+	public unsafe LeptImage Deskew(int redsearch)
+	{
+		return new LeptImage(Module1.pixDeskew(pix, redsearch));
+	}
+
+	public unsafe LeptImage FlipLR()
+	{
+		// A null destination makes Leptonica return a new Pix and leave this image unchanged. The
+		// same holds for the other calls that pass null first.
+		return new LeptImage(Module1.pixFlipLR(null, pix));
+	}
+
+	public unsafe LeptImage FlipTB()
+	{
+		return new LeptImage(Module1.pixFlipTB(null, pix));
+	}
+
+	public unsafe LeptImage Invert()
+	{
+		return new LeptImage(Module1.pixInvert(null, pix));
+	}
+
+	public unsafe LeptImage RemoveBorder(int npix)
+	{
+		return new LeptImage(Module1.pixRemoveBorder(pix, npix));
+	}
+
+	public unsafe LeptImage RemoveBorderToSize(int width, int height)
+	{
+		return new LeptImage(Module1.pixRemoveBorderToSize(pix, width, height));
+	}
+
+	public unsafe LeptImage Rotate90(RotateMode mode)
+	{
+		Pix* intPtr;
+		// Mode 0 rotates by 180. Any other value is passed straight to pixRotate90 as its
+		// direction.
+		if ((int)mode != 0)
+		{
+			intPtr = Module1.pixRotate90(pix, (int)mode);
+		}
+		else
+		{
+			intPtr = Module1.pixRotate180(null, pix);
+		}
+
+		return new LeptImage(intPtr);
+	}
+
+	public unsafe LeptImage Rotate(float angle, RotateType type, BringInColor incolor, int width, int height)
+	{
+		// The angle is multiplied by Module1.tx before reaching pixRotate. Width and height pass
+		// through unchanged.
+		return new LeptImage(Module1.pixRotate(pix, (float)((double)Module1.tx * unchecked((double)angle)), (int)type, (int)incolor, width, height));
+	}
+
+	public unsafe LeptImage Scale(float scalex, float scaley)
+	{
+		return new LeptImage(Module1.pixScale(pix, scalex, scaley));
+	}
+
+	public unsafe LeptImage ScaleSmooth(float scalex, float scaley)
+	{
+		return new LeptImage(Module1.pixScaleSmooth(pix, scalex, scaley));
+	}
+
+	public unsafe LeptImage ScaleToSize(int width, int height)
+	{
+		return new LeptImage(Module1.pixScaleToSize(pix, width, height));
+	}
+
+	public unsafe LeptImage Threshold8(int d, int nlevels, int cmapflag)
+	{
+		return new LeptImage(Module1.pixThreshold8(pix, d, nlevels, cmapflag));
+	}
+
+	public unsafe LeptImage RemoveColormapGeneral(int type, int ifnocmap)
+	{
+		return new LeptImage(Module1.pixRemoveColormapGeneral(pix, type, ifnocmap));
+	}
+
+	public unsafe LeptImage RemoveColormap(int type)
+	{
+		return new LeptImage(Module1.pixRemoveColormap(pix, type));
+	}
+
+	public unsafe int AddGrayColormap8()
+	{
+		// Changes this image in place and returns Leptonica's status code rather than a new image.
+		return Module1.pixAddGrayColormap8(pix);
+	}
+
+	public unsafe LeptImage AddMinimalGrayColormap8()
+	{
+		return new LeptImage(Module1.pixAddMinimalGrayColormap8(pix));
+	}
+
+	public unsafe LeptImage ConvertRGBToLuminance()
+	{
+		return new LeptImage(Module1.pixConvertRGBToLuminance(pix));
+	}
+
+	public unsafe LeptImage ConvertRGBToGray(float rwt, float gwt, float bwt)
+	{
+		return new LeptImage(Module1.pixConvertRGBToGray(pix, rwt, gwt, bwt));
+	}
+
+	public unsafe LeptImage ConvertRGBToGrayFast()
+	{
+		return new LeptImage(Module1.pixConvertRGBToGrayFast(pix));
+	}
+
+	public unsafe LeptImage ConvertRGBToGrayMinMax(int type)
+	{
+		return new LeptImage(Module1.pixConvertRGBToGrayMinMax(pix, type));
+	}
+
+	public unsafe LeptImage ConvertRGBToGraySatBoost(int refval)
+	{
+		return new LeptImage(Module1.pixConvertRGBToGraySatBoost(pix, refval));
+	}
+
+	public unsafe LeptImage ConvertGrayToColormap()
+	{
+		return new LeptImage(Module1.pixConvertGrayToColormap(pix));
+	}
+
+	public unsafe LeptImage ConvertGrayToColormap8(int mindepth)
+	{
+		return new LeptImage(Module1.pixConvertGrayToColormap8(pix, mindepth));
+	}
+
+	public unsafe LeptImage ColorizeGray(uint color, int cmapflag)
+	{
+		return new LeptImage(Module1.pixColorizeGray(pix, color, cmapflag));
+	}
+
+	public unsafe LeptImage ConvertRGBToColormap(int ditherflag)
+	{
+		return new LeptImage(Module1.pixConvertRGBToColormap(pix, ditherflag));
+	}
+
+	public unsafe LeptImage Convert16To8(int type)
+	{
+		return new LeptImage(Module1.pixConvert16To8(pix, type));
+	}
+
+	public unsafe LeptImage ConvertGrayToFalseColor(float gamma)
+	{
+		return new LeptImage(Module1.pixConvertGrayToFalseColor(pix, gamma));
+	}
+
+	public unsafe LeptImage UnpackBinary(int depth, int invert)
+	{
+		return new LeptImage(Module1.pixUnpackBinary(pix, depth, invert));
+	}
+
+	public unsafe LeptImage Convert1To16(ushort val0, ushort val1)
+	{
+		return new LeptImage(Module1.pixConvert1To16(null, pix, val0, val1));
+	}
+
+	public unsafe LeptImage Convert1To32(uint val0, uint val1)
+	{
+		return new LeptImage(Module1.pixConvert1To32(null, pix, val0, val1));
+	}
+
+	public unsafe LeptImage Convert1To2Cmap()
+	{
+		return new LeptImage(Module1.pixConvert1To2Cmap(pix));
+	}
+
+	public unsafe LeptImage Convert1To2(int val0, int val1)
+	{
+		return new LeptImage(Module1.pixConvert1To2(null, pix, val0, val1));
+	}
+
+	public unsafe LeptImage Convert1To4Cmap()
+	{
+		return new LeptImage(Module1.pixConvert1To4Cmap(pix));
+	}
+
+	public unsafe LeptImage Convert1To4(int val0, int val1)
+	{
+		return new LeptImage(Module1.pixConvert1To4(null, pix, val0, val1));
+	}
+
+	public unsafe LeptImage Convert1To8(byte val0, byte val1)
+	{
+		return new LeptImage(Module1.pixConvert1To8(null, pix, val0, val1));
+	}
+
+	public unsafe LeptImage Convert2To8(byte val0, byte val1, byte val2, byte val3, int cmapflag)
+	{
+		return new LeptImage(Module1.pixConvert2To8(pix, val0, val1, val2, val3, cmapflag));
+	}
+
+	public unsafe LeptImage Convert4To8(int cmapflag)
+	{
+		return new LeptImage(Module1.pixConvert4To8(pix, cmapflag));
+	}
+
+	public unsafe LeptImage Convert8To16(int leftshift)
+	{
+		return new LeptImage(Module1.pixConvert8To16(pix, leftshift));
+	}
+
+	public unsafe LeptImage ConvertTo1(int threshold)
+	{
+		int num;
+		// Zero selects the default threshold of 130. Any other value, including negatives, is
+		// passed through as given.
+		if (threshold != 0)
+		{
+			num = threshold;
+		}
+		else
+		{
+			num = 130;
+		}
+
+		threshold = num;
+		return new LeptImage(Module1.pixConvertTo1(pix, threshold));
+	}
+
+	public unsafe LeptImage ConvertTo1BySampling(int factor, int threshold)
+	{
+		return new LeptImage(Module1.pixConvertTo1BySampling(pix, factor, threshold));
+	}
+
+	public unsafe LeptImage ConvertTo8(int cmapflag)
+	{
+		return new LeptImage(Module1.pixConvertTo8(pix, cmapflag));
+	}
+
+	public unsafe LeptImage ConvertTo8BySampling(int factor, int cmapflag)
+	{
+		return new LeptImage(Module1.pixConvertTo8BySampling(pix, factor, cmapflag));
+	}
+
+	public unsafe LeptImage ConvertTo8Color(int dither)
+	{
+		return new LeptImage(Module1.pixConvertTo8Color(pix, dither));
+	}
+
+	public unsafe LeptImage ConvertTo16()
+	{
+		return new LeptImage(Module1.pixConvertTo16(pix));
+	}
+
+	public unsafe LeptImage ConvertTo32()
+	{
+		return new LeptImage(Module1.pixConvertTo32(pix));
+	}
+
+	public unsafe LeptImage ConvertTo32BySampling(int factor)
+	{
+		return new LeptImage(Module1.pixConvertTo32BySampling(pix, factor));
+	}
+
+	public unsafe LeptImage Convert8To32()
+	{
+		return new LeptImage(Module1.pixConvert8To32(pix));
+	}
+
+	public unsafe LeptImage ConvertTo8Or32(int copyflag, int warnflag)
+	{
+		return new LeptImage(Module1.pixConvertTo8Or32(pix, copyflag, warnflag));
+	}
+
+	public unsafe LeptImage Convert24To32()
+	{
+		return new LeptImage(Module1.pixConvert24To32(pix));
+	}
+
+	public unsafe LeptImage Convert32To24()
+	{
+		return new LeptImage(Module1.pixConvert32To24(pix));
+	}
+
+	public unsafe LeptImage Convert32To16(int type)
+	{
+		return new LeptImage(Module1.pixConvert32To16(pix, type));
+	}
+
+	public unsafe LeptImage Convert32To8(int type)
+	{
+		return new LeptImage(Module1.pixConvert32To16(pix, type));
+	}
+
+	public unsafe LeptImage RemoveAlpha()
+	{
+		return new LeptImage(Module1.pixRemoveAlpha(pix));
+	}
+
+	public unsafe LeptImage AddAlphaTo1bpp()
+	{
+		return new LeptImage(Module1.pixAddAlphaTo1bpp(null, pix));
+	}
+
+	public unsafe LeptImage ConvertLossless(int d)
+	{
+		return new LeptImage(Module1.pixConvertLossless(pix, d));
+	}
+
+	public unsafe LeptImage ConvertForPSWrap()
+	{
+		return new LeptImage(Module1.pixConvertForPSWrap(pix));
+	}
+
+	public unsafe LeptImage ConvertToSubpixelRGB(float scalex, float scaley, int order)
+	{
+		return new LeptImage(Module1.pixConvertToSubpixelRGB(pix, scalex, scaley, order));
+	}
+
+	public unsafe LeptImage ConvertGrayToSubpixelRGB(float scalex, float scaley, int order)
+	{
+		return new LeptImage(Module1.pixConvertGrayToSubpixelRGB(pix, scalex, scaley, order));
+	}
+
+	public unsafe LeptImage ConvertColorToSubpixelRGB(float scalex, float scaley, int order)
+	{
+		return new LeptImage(Module1.pixConvertColorToSubpixelRGB(pix, scalex, scaley, order));
+	}
+
+	public unsafe FileFormat GetFileFormat()
+	{
+		Pix* intPtr = pix;
+		if (intPtr != null)
+		{
+			// The input-format field at offset 32 of the Pix struct. An empty image reports
+			// IFF_UNKNOWN.
+			return (FileFormat)(*(int*)((byte*)(nint)intPtr + 32));
+		}
+
+		return FileFormat.IFF_UNKNOWN;
+	}
+
+	public unsafe LeptInfo GetInfo()
+	{
+		return new LeptInfo(pix);
+	}
+
+	/// <summary>
+	/// Exposes the raw pointer without handing over ownership. It is IntPtr.Zero for an empty image
+	/// and is invalid after Dispose.
+	/// </summary>
+	public unsafe IntPtr GetPIXHandle()
+	{
+		IntPtr intPtr = new IntPtr(pix);
+		return intPtr;
+	}
+
+	[HandleProcessCorruptedStateExceptions]
+	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+	{
+		if (disposing)
+		{
+			ReleaseOnDispose();
+			return;
+		}
+
+		ReleaseOnFinalize();
+	}
+
+	public void Dispose()
+	{
+		Dispose(disposing: true);
+		// Runs after the release, so the finalizer does not call Close again for an object already
+		// disposed.
+		GC.SuppressFinalize(this);
+	}
+}
