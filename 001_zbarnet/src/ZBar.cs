@@ -142,7 +142,7 @@ namespace zbarnet
 
         public static zbar_error Version(out uint major, out uint minor)
         {
-            return ZBarApi.zbar_version(out major, out minor);
+            return ZBarApi.zbar_version(out major, out minor, IntPtr.Zero);
         }
     }
 
@@ -213,7 +213,7 @@ namespace zbarnet
         const string dllname = "zbar.dll";
 
         [DllImport(dllname, EntryPoint = "zbar_version", CallingConvention = CallingConvention.Cdecl)]
-        public extern static zbar_error zbar_version(out uint major, out uint minor);
+        public extern static zbar_error zbar_version(out uint major, out uint minor, IntPtr patch);
 
         [DllImport(dllname, EntryPoint = "zbar_get_symbol_name", CallingConvention = CallingConvention.Cdecl)]
         public extern static IntPtr zbar_get_symbol_name(zbar_symbol_type sym);

@@ -53,8 +53,10 @@ namespace zbarnet
                 using (ZBarImage image = new ZBarImage())
                 {
                     image.Format = ZBar.Fourcc('Y', '8', '0', '0');
-                    image.SetSize((uint)pixs8.Width, (uint)pixs8.Height);
-                    image.SetData(pixs8.Data, (uint)(pixs8.Wpl * pixs8.Height), IntPtr.Zero);
+                    // Each row is Wpl words long, so zbar sees the padded width that matches the
+                    // buffer's stride.
+                    image.SetSize((uint)(pixs8.Wpl * 4), (uint)pixs8.Height);
+                    image.SetData(pixs8.Data, (uint)(pixs8.Wpl * 4 * pixs8.Height), IntPtr.Zero);
                     // Results are copied into ZBarcode values while the image, which owns the
                     // symbols, is still alive.
                     if (Scan(image) > 0)

@@ -70,7 +70,29 @@ namespace zbarnet
         /// A snapshot of managed values that stays usable after the image is disposed.
         /// </summary>
         public ZBarcode Barcode =>
-            new ZBarcode() { Text = Data, Type = Type, Orientation = Orientation, Quality = Quality };
+            new ZBarcode() { Text = Data, Type = Type, Orientation = Orientation, Quality = Quality, Location = Location };
+
+        /// <summary>
+        /// The bounding rectangle of the location points, empty when there are none.
+        /// </summary>
+        public Rectangle Location
+        {
+            get
+            {
+                uint n = LocSize;
+                if (n == 0)
+                    return Rectangle.Empty;
+                int left = LocX(0), top = LocY(0), right = left, bottom = top;
+                for (uint i = 1; i < n; i++)
+                {
+                    left = Math.Min(left, LocX(i));
+                    right = Math.Max(right, LocX(i));
+                    top = Math.Min(top, LocY(i));
+                    bottom = Math.Max(bottom, LocY(i));
+                }
+                return Rectangle.FromLTRB(left, top, right, bottom);
+            }
+        }
     }
 
     public class ZBarcode
