@@ -586,7 +586,10 @@ public partial class LeptImage : IDisposable
 
 	public unsafe LeptImage Convert32To8(int type)
 	{
-		return new LeptImage(Module1.pixConvert32To16(pix, type));
+		// type is the byte choice of Convert16To8: L_LS_BYTE (1), L_MS_BYTE (2) or L_CLIP_TO_FF (4).
+		// The two-byte choice of the same kind is L_LS_TWO_BYTES (5), L_MS_TWO_BYTES (6) or
+		// L_CLIP_TO_FFFF (7).
+		return new LeptImage(Module1.pixConvert32To8(pix, type == 4 ? 7 : type + 4, type));
 	}
 
 	public unsafe LeptImage RemoveAlpha()

@@ -1,0 +1,78 @@
+using System;
+using System.Drawing;
+
+namespace Leptonica;
+
+public partial class LeptImage
+{
+	/// <summary>
+	/// Runs only for an object that was not disposed, since Dispose suppresses finalization.
+	/// </summary>
+	~LeptImage()
+	{
+		Dispose(false);
+	}
+
+	/// <summary>
+	/// Destroys the native image and leaves pix null, so a second call does nothing.
+	/// </summary>
+	public unsafe void Close()
+	{
+		if (pix != null)
+		{
+			Pix* p = pix;
+			Module1.pixDestroy(&p);
+			pix = null;
+		}
+	}
+
+	/// <summary>
+	/// A Bitmap of the given size: smooth scaling when smooth is true, sampling otherwise. An
+	/// empty image gives null.
+	/// </summary>
+	public unsafe System.Drawing.Bitmap ToBitmap(int width, int height, bool smooth)
+	{
+		if (pix == null)
+			return null;
+
+		Pix* scaled = smooth
+			? Module1.pixScaleSmoothToSize(pix, width, height)
+			: Module1.pixScaleBySamplingToSize(pix, width, height);
+		if (scaled == null)
+			return null;
+		try
+		{
+			return Module1.adh(scaled);
+		}
+		finally
+		{
+			Module1.pixDestroy(&scaled);
+		}
+	}
+
+	/// <summary>
+	/// The image fitted inside width x height, keeping its aspect ratio, scaled smoothly.
+	/// </summary>
+	public System.Drawing.Bitmap Thumbnail(int width, int height)
+	{
+		int w = Width, h = Height;
+		if (w == 0 || h == 0)
+			return null;
+
+		double scale = Math.Min((double)width / w, (double)height / h);
+		return ToBitmap(Math.Max(1, (int)Math.Round(w * scale)), Math.Max(1, (int)Math.Round(h * scale)), true);
+	}
+
+	public unsafe LeptImage ClipRectangle(int x, int y, int width, int height)
+	{
+		IntPtr box = Module1.boxCreate(x, y, width, height);
+		try
+		{
+			return new LeptImage(Module1.pixClipRectangle(pix, box, IntPtr.Zero));
+		}
+		finally
+		{
+			Module1.boxDestroy(ref box);
+		}
+	}
+}
