@@ -32,11 +32,23 @@ namespace Tests
         /// </summary>
         public static void Later(Action action)
         {
-            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            When(form => true, form => action());
+        }
+
+        /// <summary>
+        /// Runs action once on the first shown form that match accepts, as soon as there is one.
+        /// </summary>
+        public static void When(Func<Form, bool> match, Action<Form> action)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
-                timer.Dispose();
-                action();
+                var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && match(f));
+                if (form != null)
+                {
+                    timer.Dispose();
+                    action(form);
+                }
             };
             timer.Start();
         }

@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
@@ -91,7 +92,7 @@ namespace Midero.WinForms.Dialogs.Login
             const int maxDrvLen = 1024;
 
             //--------------------------------------------------
-            int henv = 0;
+            IntPtr henv = IntPtr.Zero;
             int rZero = SQLAllocEnv(ref henv);
             //--------------------------------------------------
             if (rZero != -1)
@@ -288,10 +289,10 @@ namespace Midero.WinForms.Dialogs.Login
         // DLL
         //--------------------------------------------------
         [DllImport("Odbc32.dll")]
-        private static extern int SQLAllocEnv(ref int EnvHandle);
+        private static extern int SQLAllocEnv(ref IntPtr EnvHandle);
 
         [DllImport("Odbc32.dll")]
-        private static extern int SQLDataSources(int EnvHandle, int Direction,
+        private static extern int SQLDataSources(IntPtr EnvHandle, int Direction,
             StringBuilder Server, int ServerLenIn, ref int ServerLenOut,
             StringBuilder Driver, int DriverLenIn, ref int DriverLenOut);
 
