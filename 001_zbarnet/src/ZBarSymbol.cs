@@ -75,7 +75,7 @@ namespace zbarnet
         /// <summary>
         /// The bounding rectangle of the location points, empty when there are none.
         /// </summary>
-        public Rectangle Location
+        private Rectangle Location
         {
             get
             {
