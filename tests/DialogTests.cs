@@ -104,6 +104,8 @@ namespace Tests
                 var title = wizard.Controls.Find("hdrTitle", true)[0];
                 var subtitle = wizard.Controls.Find("hdrSubtitle", true)[0];
                 var steps = new System.Collections.Generic.List<string>();
+                int shown = 0;
+                wizard.Shown += (s, e) => shown++;
                 Action step = () => steps.Add($"{title.Text}|{subtitle.Text}|{wizard.btnBack.Enabled}|{wizard.btnNext.Enabled}|{wizard.btnOK.Enabled}");
                 UI.Later(() =>
                 {
@@ -130,6 +132,7 @@ namespace Tests
                     "Trzecia|Trzecia...|True|False|True",
                     "Druga|Druga...|True|True|False",
                 }, steps);
+                Assert.Equal(1, shown);
                 Assert.Empty(boxes.Texts);
                 Assert.NotNull(((PictureBox)wizard.Controls.Find("hdrImage", true)[0]).Image);
             }

@@ -53,6 +53,8 @@ namespace Tests
                 Assert.Equal(new Size(800 * h / 400, h), view.view.Size);
                 view.ScaleType = ScaleType.FitPage;
                 Assert.Equal(new Size(400, 200), view.view.Size);
+                form.ClientSize = new Size(200, 300);
+                Assert.Equal(new Size(200, 100), view.view.Size);
                 view.ScaleType = ScaleType.ActualSize;
                 Assert.Equal(new Size(800, 400), view.view.Image.Size);
                 Assert.True(view.view.Visible);

@@ -81,7 +81,7 @@ namespace PDFiumWrapper
                     result = ConvertFromMM(148, 210);
                     break;
                 case PaperKind.B4:
-                    result = ConvertFromMM(250, 354);
+                    result = ConvertFromMM(250, 353);
                     break;
                 case PaperKind.B5:
                     result = ConvertFromMM(182, 257);

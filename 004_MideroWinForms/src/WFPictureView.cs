@@ -25,14 +25,15 @@ namespace Midero.WinForms
         }
         protected override void OnSizeChanged(EventArgs e)
         {
-            // Only ScaleType values ordered after FitPage are rebuilt on resize. The others keep
-            // their current bitmap.
-            if (ScaleType > ScaleType.FitPage) ScaleImage();
+            // Only the fit modes, FitPage and the ScaleType values ordered after it, are rebuilt on
+            // resize. The others keep their current bitmap.
+            if (ScaleType >= ScaleType.FitPage) ScaleImage();
             base.OnSizeChanged(e);
         }
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null)) components.Dispose();
+            if (disposing) view.Image?.Dispose();
             base.Dispose(disposing);
         }
 

@@ -19,8 +19,9 @@ public class WFWizard : WFPropSheet
 		set
 		{
 			// Picks the image in the icon closest to the header box size, 80x80 as designed.
-			Icon icon = new Icon(value, hdrImage.Size);
-			hdrImage.Image = icon.ToBitmap();
+			using (Icon icon = new Icon(value, hdrImage.Size))
+			using (hdrImage.Image)
+				hdrImage.Image = icon.ToBitmap();
 		}
 	}
 
@@ -90,6 +91,7 @@ public class WFWizard : WFPropSheet
 	protected override void OnShown(EventArgs e)
 	{
 		UpdateControls();
+		base.OnShown(e);
 	}
 	protected override void Dispose(bool disposing)
 	{

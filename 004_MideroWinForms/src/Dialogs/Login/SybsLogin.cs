@@ -134,6 +134,8 @@ namespace Midero.WinForms.Dialogs.Login
         {
             if (disposing && (components != null))
                 components.Dispose();
+            if (disposing)
+                TLSOptions.Dispose();
             base.Dispose(disposing);
         } // Dispose
 

@@ -114,6 +114,7 @@ namespace Midero.WinForms.Dialogs.Login
                         srvBuff, srvBuff.Capacity, ref srvLenOut,
                         drvBuff, drvBuff.Capacity, ref drvLenOut);
                 } // while
+                SQLFreeEnv(henv);
             } // henv
 
             string Default = string.Empty;
@@ -290,6 +291,9 @@ namespace Midero.WinForms.Dialogs.Login
         //--------------------------------------------------
         [DllImport("Odbc32.dll")]
         private static extern int SQLAllocEnv(ref IntPtr EnvHandle);
+
+        [DllImport("Odbc32.dll")]
+        private static extern int SQLFreeEnv(IntPtr EnvHandle);
 
         [DllImport("Odbc32.dll")]
         private static extern int SQLDataSources(IntPtr EnvHandle, int Direction,
