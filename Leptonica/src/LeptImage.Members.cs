@@ -21,7 +21,7 @@ public partial class LeptImage
 		if (pix != null)
 		{
 			Pix* p = pix;
-			Module1.pixDestroy(&p);
+			LeptApi.pixDestroy(&p);
 			pix = null;
 		}
 	}
@@ -36,17 +36,17 @@ public partial class LeptImage
 			return null;
 
 		Pix* scaled = smooth
-			? Module1.pixScaleSmoothToSize(pix, width, height)
-			: Module1.pixScaleBySamplingToSize(pix, width, height);
+			? LeptApi.pixScaleSmoothToSize(pix, width, height)
+			: LeptApi.pixScaleBySamplingToSize(pix, width, height);
 		if (scaled == null)
 			return null;
 		try
 		{
-			return Module1.adh(scaled);
+			return LeptApi.BitmapFromPix(scaled);
 		}
 		finally
 		{
-			Module1.pixDestroy(&scaled);
+			LeptApi.pixDestroy(&scaled);
 		}
 	}
 
@@ -65,14 +65,14 @@ public partial class LeptImage
 
 	public unsafe LeptImage ClipRectangle(int x, int y, int width, int height)
 	{
-		IntPtr box = Module1.boxCreate(x, y, width, height);
+		IntPtr box = LeptApi.boxCreate(x, y, width, height);
 		try
 		{
-			return new LeptImage(Module1.pixClipRectangle(pix, box, IntPtr.Zero));
+			return new LeptImage(LeptApi.pixClipRectangle(pix, box, IntPtr.Zero));
 		}
 		finally
 		{
-			Module1.boxDestroy(ref box);
+			LeptApi.boxDestroy(ref box);
 		}
 	}
 }

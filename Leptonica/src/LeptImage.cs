@@ -28,8 +28,8 @@ public partial class LeptImage : IDisposable
 		Pix* inpix;
 		if (bitmap != null)
 		{
-			// A null bitmap leaves pix null instead of being passed to Module1.adl.
-			inpix = Module1.adl((System.Drawing.Bitmap)bitmap);
+			// A null bitmap leaves pix null instead of being passed to LeptApi.PixFromBitmap.
+			inpix = LeptApi.PixFromBitmap((System.Drawing.Bitmap)bitmap);
 		}
 		else
 		{
@@ -42,7 +42,7 @@ public partial class LeptImage : IDisposable
 
 	public unsafe LeptImage(int width, int height, int depth)
 	{
-		pix = Module1.pixCreate(width, height, depth);
+		pix = LeptApi.pixCreate(width, height, depth);
 	}
 
 	/// <summary>
@@ -87,7 +87,7 @@ public partial class LeptImage : IDisposable
 		System.Drawing.Bitmap result;
 		if (intPtr != null)
 		{
-			result = Module1.adh((Pix*)intPtr);
+			result = LeptApi.BitmapFromPix((Pix*)intPtr);
 		}
 		else
 		{
@@ -113,7 +113,7 @@ public partial class LeptImage : IDisposable
 			int result;
 			if (intPtr != null)
 			{
-				result = Module1.pixGetWidth((Pix*)intPtr);
+				result = LeptApi.pixGetWidth((Pix*)intPtr);
 			}
 			else
 			{
@@ -123,7 +123,7 @@ public partial class LeptImage : IDisposable
 
 			return result;
 		}
-		set { Module1.pixSetWidth(pix, value); }
+		set { LeptApi.pixSetWidth(pix, value); }
 	}
 
 	public unsafe int Height
@@ -134,7 +134,7 @@ public partial class LeptImage : IDisposable
 			int result;
 			if (intPtr != null)
 			{
-				result = Module1.pixGetHeight((Pix*)intPtr);
+				result = LeptApi.pixGetHeight((Pix*)intPtr);
 			}
 			else
 			{
@@ -144,7 +144,7 @@ public partial class LeptImage : IDisposable
 
 			return result;
 		}
-		set { Module1.pixSetHeight(pix, value); }
+		set { LeptApi.pixSetHeight(pix, value); }
 	}
 
 	public unsafe int Depth
@@ -155,7 +155,7 @@ public partial class LeptImage : IDisposable
 			int result;
 			if (intPtr != null)
 			{
-				result = Module1.pixGetDepth((Pix*)intPtr);
+				result = LeptApi.pixGetDepth((Pix*)intPtr);
 			}
 			else
 			{
@@ -165,7 +165,7 @@ public partial class LeptImage : IDisposable
 
 			return result;
 		}
-		set { Module1.pixSetDepth(pix, value); }
+		set { LeptApi.pixSetDepth(pix, value); }
 	}
 
 	public unsafe int HorizontalResolution
@@ -219,7 +219,7 @@ public partial class LeptImage : IDisposable
 			int result;
 			if (intPtr != null)
 			{
-				result = Module1.pixGetSpp((Pix*)intPtr);
+				result = LeptApi.pixGetSpp((Pix*)intPtr);
 			}
 			else
 			{
@@ -239,7 +239,7 @@ public partial class LeptImage : IDisposable
 			int result;
 			if (intPtr != null)
 			{
-				result = Module1.pixGetWpl((Pix*)intPtr);
+				result = LeptApi.pixGetWpl((Pix*)intPtr);
 			}
 			else
 			{
@@ -264,7 +264,7 @@ public partial class LeptImage : IDisposable
 			IntPtr result;
 			if (intPtr != null)
 			{
-				IntPtr intPtr2 = new IntPtr(Module1.pixGetData((Pix*)intPtr));
+				IntPtr intPtr2 = new IntPtr(LeptApi.pixGetData((Pix*)intPtr));
 				result = intPtr2;
 			}
 			else
@@ -288,7 +288,7 @@ public partial class LeptImage : IDisposable
 	/// </summary>
 	public unsafe LeptImage Clone()
 	{
-		return new LeptImage(Module1.pixClone(pix));
+		return new LeptImage(LeptApi.pixClone(pix));
 	}
 
 	/// <summary>
@@ -296,39 +296,39 @@ public partial class LeptImage : IDisposable
 	/// </summary>
 	public unsafe LeptImage Copy()
 	{
-		return new LeptImage(Module1.pixCopy(null, pix));
+		return new LeptImage(LeptApi.pixCopy(null, pix));
 	}
 
 	public unsafe LeptImage Deskew(int redsearch)
 	{
-		return new LeptImage(Module1.pixDeskew(pix, redsearch));
+		return new LeptImage(LeptApi.pixDeskew(pix, redsearch));
 	}
 
 	public unsafe LeptImage FlipLR()
 	{
 		// A null destination makes Leptonica return a new Pix and leave this image unchanged. The
 		// same holds for the other calls that pass null first.
-		return new LeptImage(Module1.pixFlipLR(null, pix));
+		return new LeptImage(LeptApi.pixFlipLR(null, pix));
 	}
 
 	public unsafe LeptImage FlipTB()
 	{
-		return new LeptImage(Module1.pixFlipTB(null, pix));
+		return new LeptImage(LeptApi.pixFlipTB(null, pix));
 	}
 
 	public unsafe LeptImage Invert()
 	{
-		return new LeptImage(Module1.pixInvert(null, pix));
+		return new LeptImage(LeptApi.pixInvert(null, pix));
 	}
 
 	public unsafe LeptImage RemoveBorder(int npix)
 	{
-		return new LeptImage(Module1.pixRemoveBorder(pix, npix));
+		return new LeptImage(LeptApi.pixRemoveBorder(pix, npix));
 	}
 
 	public unsafe LeptImage RemoveBorderToSize(int width, int height)
 	{
-		return new LeptImage(Module1.pixRemoveBorderToSize(pix, width, height));
+		return new LeptImage(LeptApi.pixRemoveBorderToSize(pix, width, height));
 	}
 
 	public unsafe LeptImage Rotate90(RotateMode mode)
@@ -338,11 +338,11 @@ public partial class LeptImage : IDisposable
 		// direction.
 		if ((int)mode != 0)
 		{
-			intPtr = Module1.pixRotate90(pix, (int)mode);
+			intPtr = LeptApi.pixRotate90(pix, (int)mode);
 		}
 		else
 		{
-			intPtr = Module1.pixRotate180(null, pix);
+			intPtr = LeptApi.pixRotate180(null, pix);
 		}
 
 		return new LeptImage(intPtr);
@@ -350,160 +350,160 @@ public partial class LeptImage : IDisposable
 
 	public unsafe LeptImage Rotate(float angle, RotateType type, BringInColor incolor, int width, int height)
 	{
-		// The angle is multiplied by Module1.tx before reaching pixRotate. Width and height pass
-		// through unchanged.
-		return new LeptImage(Module1.pixRotate(pix, (float)((double)Module1.tx * unchecked((double)angle)), (int)type, (int)incolor, width, height));
+		// The angle in degrees is multiplied by LeptApi.DegToRad before reaching pixRotate. Width
+		// and height pass through unchanged.
+		return new LeptImage(LeptApi.pixRotate(pix, (float)((double)LeptApi.DegToRad * unchecked((double)angle)), (int)type, (int)incolor, width, height));
 	}
 
 	public unsafe LeptImage Scale(float scalex, float scaley)
 	{
-		return new LeptImage(Module1.pixScale(pix, scalex, scaley));
+		return new LeptImage(LeptApi.pixScale(pix, scalex, scaley));
 	}
 
 	public unsafe LeptImage ScaleSmooth(float scalex, float scaley)
 	{
-		return new LeptImage(Module1.pixScaleSmooth(pix, scalex, scaley));
+		return new LeptImage(LeptApi.pixScaleSmooth(pix, scalex, scaley));
 	}
 
 	public unsafe LeptImage ScaleToSize(int width, int height)
 	{
-		return new LeptImage(Module1.pixScaleToSize(pix, width, height));
+		return new LeptImage(LeptApi.pixScaleToSize(pix, width, height));
 	}
 
 	public unsafe LeptImage Threshold8(int d, int nlevels, int cmapflag)
 	{
-		return new LeptImage(Module1.pixThreshold8(pix, d, nlevels, cmapflag));
+		return new LeptImage(LeptApi.pixThreshold8(pix, d, nlevels, cmapflag));
 	}
 
 	public unsafe LeptImage RemoveColormapGeneral(int type, int ifnocmap)
 	{
-		return new LeptImage(Module1.pixRemoveColormapGeneral(pix, type, ifnocmap));
+		return new LeptImage(LeptApi.pixRemoveColormapGeneral(pix, type, ifnocmap));
 	}
 
 	public unsafe LeptImage RemoveColormap(int type)
 	{
-		return new LeptImage(Module1.pixRemoveColormap(pix, type));
+		return new LeptImage(LeptApi.pixRemoveColormap(pix, type));
 	}
 
 	public unsafe int AddGrayColormap8()
 	{
 		// Changes this image in place and returns Leptonica's status code rather than a new image.
-		return Module1.pixAddGrayColormap8(pix);
+		return LeptApi.pixAddGrayColormap8(pix);
 	}
 
 	public unsafe LeptImage AddMinimalGrayColormap8()
 	{
-		return new LeptImage(Module1.pixAddMinimalGrayColormap8(pix));
+		return new LeptImage(LeptApi.pixAddMinimalGrayColormap8(pix));
 	}
 
 	public unsafe LeptImage ConvertRGBToLuminance()
 	{
-		return new LeptImage(Module1.pixConvertRGBToLuminance(pix));
+		return new LeptImage(LeptApi.pixConvertRGBToLuminance(pix));
 	}
 
 	public unsafe LeptImage ConvertRGBToGray(float rwt, float gwt, float bwt)
 	{
-		return new LeptImage(Module1.pixConvertRGBToGray(pix, rwt, gwt, bwt));
+		return new LeptImage(LeptApi.pixConvertRGBToGray(pix, rwt, gwt, bwt));
 	}
 
 	public unsafe LeptImage ConvertRGBToGrayFast()
 	{
-		return new LeptImage(Module1.pixConvertRGBToGrayFast(pix));
+		return new LeptImage(LeptApi.pixConvertRGBToGrayFast(pix));
 	}
 
 	public unsafe LeptImage ConvertRGBToGrayMinMax(int type)
 	{
-		return new LeptImage(Module1.pixConvertRGBToGrayMinMax(pix, type));
+		return new LeptImage(LeptApi.pixConvertRGBToGrayMinMax(pix, type));
 	}
 
 	public unsafe LeptImage ConvertRGBToGraySatBoost(int refval)
 	{
-		return new LeptImage(Module1.pixConvertRGBToGraySatBoost(pix, refval));
+		return new LeptImage(LeptApi.pixConvertRGBToGraySatBoost(pix, refval));
 	}
 
 	public unsafe LeptImage ConvertGrayToColormap()
 	{
-		return new LeptImage(Module1.pixConvertGrayToColormap(pix));
+		return new LeptImage(LeptApi.pixConvertGrayToColormap(pix));
 	}
 
 	public unsafe LeptImage ConvertGrayToColormap8(int mindepth)
 	{
-		return new LeptImage(Module1.pixConvertGrayToColormap8(pix, mindepth));
+		return new LeptImage(LeptApi.pixConvertGrayToColormap8(pix, mindepth));
 	}
 
 	public unsafe LeptImage ColorizeGray(uint color, int cmapflag)
 	{
-		return new LeptImage(Module1.pixColorizeGray(pix, color, cmapflag));
+		return new LeptImage(LeptApi.pixColorizeGray(pix, color, cmapflag));
 	}
 
 	public unsafe LeptImage ConvertRGBToColormap(int ditherflag)
 	{
-		return new LeptImage(Module1.pixConvertRGBToColormap(pix, ditherflag));
+		return new LeptImage(LeptApi.pixConvertRGBToColormap(pix, ditherflag));
 	}
 
 	public unsafe LeptImage Convert16To8(int type)
 	{
-		return new LeptImage(Module1.pixConvert16To8(pix, type));
+		return new LeptImage(LeptApi.pixConvert16To8(pix, type));
 	}
 
 	public unsafe LeptImage ConvertGrayToFalseColor(float gamma)
 	{
-		return new LeptImage(Module1.pixConvertGrayToFalseColor(pix, gamma));
+		return new LeptImage(LeptApi.pixConvertGrayToFalseColor(pix, gamma));
 	}
 
 	public unsafe LeptImage UnpackBinary(int depth, int invert)
 	{
-		return new LeptImage(Module1.pixUnpackBinary(pix, depth, invert));
+		return new LeptImage(LeptApi.pixUnpackBinary(pix, depth, invert));
 	}
 
 	public unsafe LeptImage Convert1To16(ushort val0, ushort val1)
 	{
-		return new LeptImage(Module1.pixConvert1To16(null, pix, val0, val1));
+		return new LeptImage(LeptApi.pixConvert1To16(null, pix, val0, val1));
 	}
 
 	public unsafe LeptImage Convert1To32(uint val0, uint val1)
 	{
-		return new LeptImage(Module1.pixConvert1To32(null, pix, val0, val1));
+		return new LeptImage(LeptApi.pixConvert1To32(null, pix, val0, val1));
 	}
 
 	public unsafe LeptImage Convert1To2Cmap()
 	{
-		return new LeptImage(Module1.pixConvert1To2Cmap(pix));
+		return new LeptImage(LeptApi.pixConvert1To2Cmap(pix));
 	}
 
 	public unsafe LeptImage Convert1To2(int val0, int val1)
 	{
-		return new LeptImage(Module1.pixConvert1To2(null, pix, val0, val1));
+		return new LeptImage(LeptApi.pixConvert1To2(null, pix, val0, val1));
 	}
 
 	public unsafe LeptImage Convert1To4Cmap()
 	{
-		return new LeptImage(Module1.pixConvert1To4Cmap(pix));
+		return new LeptImage(LeptApi.pixConvert1To4Cmap(pix));
 	}
 
 	public unsafe LeptImage Convert1To4(int val0, int val1)
 	{
-		return new LeptImage(Module1.pixConvert1To4(null, pix, val0, val1));
+		return new LeptImage(LeptApi.pixConvert1To4(null, pix, val0, val1));
 	}
 
 	public unsafe LeptImage Convert1To8(byte val0, byte val1)
 	{
-		return new LeptImage(Module1.pixConvert1To8(null, pix, val0, val1));
+		return new LeptImage(LeptApi.pixConvert1To8(null, pix, val0, val1));
 	}
 
 	public unsafe LeptImage Convert2To8(byte val0, byte val1, byte val2, byte val3, int cmapflag)
 	{
-		return new LeptImage(Module1.pixConvert2To8(pix, val0, val1, val2, val3, cmapflag));
+		return new LeptImage(LeptApi.pixConvert2To8(pix, val0, val1, val2, val3, cmapflag));
 	}
 
 	public unsafe LeptImage Convert4To8(int cmapflag)
 	{
-		return new LeptImage(Module1.pixConvert4To8(pix, cmapflag));
+		return new LeptImage(LeptApi.pixConvert4To8(pix, cmapflag));
 	}
 
 	public unsafe LeptImage Convert8To16(int leftshift)
 	{
-		return new LeptImage(Module1.pixConvert8To16(pix, leftshift));
+		return new LeptImage(LeptApi.pixConvert8To16(pix, leftshift));
 	}
 
 	public unsafe LeptImage ConvertTo1(int threshold)
@@ -521,67 +521,67 @@ public partial class LeptImage : IDisposable
 		}
 
 		threshold = num;
-		return new LeptImage(Module1.pixConvertTo1(pix, threshold));
+		return new LeptImage(LeptApi.pixConvertTo1(pix, threshold));
 	}
 
 	public unsafe LeptImage ConvertTo1BySampling(int factor, int threshold)
 	{
-		return new LeptImage(Module1.pixConvertTo1BySampling(pix, factor, threshold));
+		return new LeptImage(LeptApi.pixConvertTo1BySampling(pix, factor, threshold));
 	}
 
 	public unsafe LeptImage ConvertTo8(int cmapflag)
 	{
-		return new LeptImage(Module1.pixConvertTo8(pix, cmapflag));
+		return new LeptImage(LeptApi.pixConvertTo8(pix, cmapflag));
 	}
 
 	public unsafe LeptImage ConvertTo8BySampling(int factor, int cmapflag)
 	{
-		return new LeptImage(Module1.pixConvertTo8BySampling(pix, factor, cmapflag));
+		return new LeptImage(LeptApi.pixConvertTo8BySampling(pix, factor, cmapflag));
 	}
 
 	public unsafe LeptImage ConvertTo8Color(int dither)
 	{
-		return new LeptImage(Module1.pixConvertTo8Color(pix, dither));
+		return new LeptImage(LeptApi.pixConvertTo8Color(pix, dither));
 	}
 
 	public unsafe LeptImage ConvertTo16()
 	{
-		return new LeptImage(Module1.pixConvertTo16(pix));
+		return new LeptImage(LeptApi.pixConvertTo16(pix));
 	}
 
 	public unsafe LeptImage ConvertTo32()
 	{
-		return new LeptImage(Module1.pixConvertTo32(pix));
+		return new LeptImage(LeptApi.pixConvertTo32(pix));
 	}
 
 	public unsafe LeptImage ConvertTo32BySampling(int factor)
 	{
-		return new LeptImage(Module1.pixConvertTo32BySampling(pix, factor));
+		return new LeptImage(LeptApi.pixConvertTo32BySampling(pix, factor));
 	}
 
 	public unsafe LeptImage Convert8To32()
 	{
-		return new LeptImage(Module1.pixConvert8To32(pix));
+		return new LeptImage(LeptApi.pixConvert8To32(pix));
 	}
 
 	public unsafe LeptImage ConvertTo8Or32(int copyflag, int warnflag)
 	{
-		return new LeptImage(Module1.pixConvertTo8Or32(pix, copyflag, warnflag));
+		return new LeptImage(LeptApi.pixConvertTo8Or32(pix, copyflag, warnflag));
 	}
 
 	public unsafe LeptImage Convert24To32()
 	{
-		return new LeptImage(Module1.pixConvert24To32(pix));
+		return new LeptImage(LeptApi.pixConvert24To32(pix));
 	}
 
 	public unsafe LeptImage Convert32To24()
 	{
-		return new LeptImage(Module1.pixConvert32To24(pix));
+		return new LeptImage(LeptApi.pixConvert32To24(pix));
 	}
 
 	public unsafe LeptImage Convert32To16(int type)
 	{
-		return new LeptImage(Module1.pixConvert32To16(pix, type));
+		return new LeptImage(LeptApi.pixConvert32To16(pix, type));
 	}
 
 	public unsafe LeptImage Convert32To8(int type)
@@ -589,42 +589,42 @@ public partial class LeptImage : IDisposable
 		// type is the byte choice of Convert16To8: L_LS_BYTE (1), L_MS_BYTE (2) or L_CLIP_TO_FF (4).
 		// The two-byte choice of the same kind is L_LS_TWO_BYTES (5), L_MS_TWO_BYTES (6) or
 		// L_CLIP_TO_FFFF (7).
-		return new LeptImage(Module1.pixConvert32To8(pix, type == 4 ? 7 : type + 4, type));
+		return new LeptImage(LeptApi.pixConvert32To8(pix, type == 4 ? 7 : type + 4, type));
 	}
 
 	public unsafe LeptImage RemoveAlpha()
 	{
-		return new LeptImage(Module1.pixRemoveAlpha(pix));
+		return new LeptImage(LeptApi.pixRemoveAlpha(pix));
 	}
 
 	public unsafe LeptImage AddAlphaTo1bpp()
 	{
-		return new LeptImage(Module1.pixAddAlphaTo1bpp(null, pix));
+		return new LeptImage(LeptApi.pixAddAlphaTo1bpp(null, pix));
 	}
 
 	public unsafe LeptImage ConvertLossless(int d)
 	{
-		return new LeptImage(Module1.pixConvertLossless(pix, d));
+		return new LeptImage(LeptApi.pixConvertLossless(pix, d));
 	}
 
 	public unsafe LeptImage ConvertForPSWrap()
 	{
-		return new LeptImage(Module1.pixConvertForPSWrap(pix));
+		return new LeptImage(LeptApi.pixConvertForPSWrap(pix));
 	}
 
 	public unsafe LeptImage ConvertToSubpixelRGB(float scalex, float scaley, int order)
 	{
-		return new LeptImage(Module1.pixConvertToSubpixelRGB(pix, scalex, scaley, order));
+		return new LeptImage(LeptApi.pixConvertToSubpixelRGB(pix, scalex, scaley, order));
 	}
 
 	public unsafe LeptImage ConvertGrayToSubpixelRGB(float scalex, float scaley, int order)
 	{
-		return new LeptImage(Module1.pixConvertGrayToSubpixelRGB(pix, scalex, scaley, order));
+		return new LeptImage(LeptApi.pixConvertGrayToSubpixelRGB(pix, scalex, scaley, order));
 	}
 
 	public unsafe LeptImage ConvertColorToSubpixelRGB(float scalex, float scaley, int order)
 	{
-		return new LeptImage(Module1.pixConvertColorToSubpixelRGB(pix, scalex, scaley, order));
+		return new LeptImage(LeptApi.pixConvertColorToSubpixelRGB(pix, scalex, scaley, order));
 	}
 
 	public unsafe FileFormat GetFileFormat()

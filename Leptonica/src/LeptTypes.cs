@@ -65,13 +65,13 @@ public class LeptInfo
 	{
 		if (pix != null)
 		{
-			Width = Module1.pixGetWidth(pix);
-			Height = Module1.pixGetHeight(pix);
-			Depth = Module1.pixGetDepth(pix);
-			SamplesPerPixel = Module1.pixGetSpp(pix);
-			HorizontalResolution = Module1.pixGetXRes(pix);
-			VerticalResolution = Module1.pixGetYRes(pix);
-			FileFormat = (FileFormat)Module1.pixGetInputFormat(pix);
+			Width = LeptApi.pixGetWidth(pix);
+			Height = LeptApi.pixGetHeight(pix);
+			Depth = LeptApi.pixGetDepth(pix);
+			SamplesPerPixel = LeptApi.pixGetSpp(pix);
+			HorizontalResolution = LeptApi.pixGetXRes(pix);
+			VerticalResolution = LeptApi.pixGetYRes(pix);
+			FileFormat = (FileFormat)LeptApi.pixGetInputFormat(pix);
 		}
 	}
 

@@ -9,7 +9,7 @@ namespace Leptonica;
 /// The native Leptonica calls that LeptImage makes, with their C signatures, and the conversions
 /// between a Bitmap and a Pix.
 /// </summary>
-internal static unsafe class Module1
+internal static unsafe class LeptApi
 {
 	/// <summary>
 	/// Mapped to Debian's liblept.so.5 by Leptonica.dll.config beside the assembly.
@@ -19,14 +19,14 @@ internal static unsafe class Module1
 	/// <summary>
 	/// Degrees to the radians that pixRotate takes.
 	/// </summary>
-	public const float tx = (float)(Math.PI / 180.0);
+	public const float DegToRad = (float)(Math.PI / 180.0);
 
 	/// <summary>
 	/// A new 32-bpp Pix with the bitmap's pixels, resolution and, from RawFormat, input format.
 	/// Leptonica keeps a pixel as one word, red in the high byte and alpha in the low one, where
 	/// GDI+ keeps alpha high and blue low.
 	/// </summary>
-	public static Pix* adl(Bitmap bitmap)
+	public static Pix* PixFromBitmap(Bitmap bitmap)
 	{
 		int w = bitmap.Width, h = bitmap.Height;
 		Pix* pix = pixCreate(w, h, 32);
@@ -61,7 +61,7 @@ internal static unsafe class Module1
 	/// A new Bitmap with the image, of any depth, taken through 32 bpp. Alpha is kept only when
 	/// the Pix has four samples per pixel.
 	/// </summary>
-	public static Bitmap adh(Pix* pix)
+	public static Bitmap BitmapFromPix(Pix* pix)
 	{
 		Pix* pix32 = pixConvertTo32(pix);
 		if (pix32 == null)
