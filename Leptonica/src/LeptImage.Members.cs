@@ -30,7 +30,7 @@ public partial class LeptImage
 	/// A Bitmap of the given size: smooth scaling when smooth is true, sampling otherwise. An
 	/// empty image gives null.
 	/// </summary>
-	public unsafe System.Drawing.Bitmap ToBitmap(int width, int height, bool smooth)
+	public unsafe Bitmap ToBitmap(int width, int height, bool smooth)
 	{
 		if (pix == null)
 			return null;
@@ -53,7 +53,7 @@ public partial class LeptImage
 	/// <summary>
 	/// The image fitted inside width x height, keeping its aspect ratio, scaled smoothly.
 	/// </summary>
-	public System.Drawing.Bitmap Thumbnail(int width, int height)
+	public Bitmap Thumbnail(int width, int height)
 	{
 		int w = Width, h = Height;
 		if (w == 0 || h == 0)

@@ -1,10 +1,5 @@
 using System;
 using System.Drawing;
-using System.Runtime.InteropServices;
-using System.Runtime.CompilerServices;
-using System.Runtime.ExceptionServices;
-using System.Runtime.Versioning;
-using Leptonica;
 
 namespace Leptonica;
 
@@ -25,19 +20,8 @@ public partial class LeptImage : IDisposable
 
 	public unsafe LeptImage(Bitmap bitmap)
 	{
-		Pix* inpix;
-		if (bitmap != null)
-		{
-			// A null bitmap leaves pix null instead of being passed to LeptApi.PixFromBitmap.
-			inpix = LeptApi.PixFromBitmap((System.Drawing.Bitmap)bitmap);
-		}
-		else
-		{
-			Pix* intPtr = null;
-			inpix = intPtr;
-		}
-
-		pix = inpix;
+		// A null bitmap leaves pix null instead of being passed to LeptApi.PixFromBitmap.
+		pix = bitmap != null ? LeptApi.PixFromBitmap(bitmap) : null;
 	}
 
 	public unsafe LeptImage(int width, int height, int depth)
@@ -70,35 +54,21 @@ public partial class LeptImage : IDisposable
 
 	protected bool _IsDisposed
 	{
-		[return: MarshalAs(UnmanagedType.U1)]
 		get { return _disposed; }
-		[param: MarshalAs(UnmanagedType.U1)]
 		set { _disposed = value; }
 	}
 
-	public System.Drawing.Bitmap ToBitmap(Size size, [MarshalAs(UnmanagedType.U1)] bool smooth)
+	public Bitmap ToBitmap(Size size, bool smooth)
 	{
 		return ToBitmap(size.Width, size.Height, smooth);
 	}
 
-	public unsafe System.Drawing.Bitmap ToBitmap()
+	public unsafe Bitmap ToBitmap()
 	{
-		Pix* intPtr = pix;
-		System.Drawing.Bitmap result;
-		if (intPtr != null)
-		{
-			result = LeptApi.BitmapFromPix((Pix*)intPtr);
-		}
-		else
-		{
-			System.Drawing.Bitmap bitmap = null;
-			result = bitmap;
-		}
-
-		return result;
+		return pix != null ? LeptApi.BitmapFromPix(pix) : null;
 	}
 
-	public System.Drawing.Bitmap Thumbnail(Size size)
+	public Bitmap Thumbnail(Size size)
 	{
 		return Thumbnail(size.Width, size.Height);
 	}
@@ -107,64 +77,19 @@ public partial class LeptImage : IDisposable
 
 	public unsafe int Width
 	{
-		get
-		{
-			Pix* intPtr = pix;
-			int result;
-			if (intPtr != null)
-			{
-				result = LeptApi.pixGetWidth((Pix*)intPtr);
-			}
-			else
-			{
-				int num = 0;
-				result = num;
-			}
-
-			return result;
-		}
+		get { return pix != null ? LeptApi.pixGetWidth(pix) : 0; }
 		set { LeptApi.pixSetWidth(pix, value); }
 	}
 
 	public unsafe int Height
 	{
-		get
-		{
-			Pix* intPtr = pix;
-			int result;
-			if (intPtr != null)
-			{
-				result = LeptApi.pixGetHeight((Pix*)intPtr);
-			}
-			else
-			{
-				int num = 0;
-				result = num;
-			}
-
-			return result;
-		}
+		get { return pix != null ? LeptApi.pixGetHeight(pix) : 0; }
 		set { LeptApi.pixSetHeight(pix, value); }
 	}
 
 	public unsafe int Depth
 	{
-		get
-		{
-			Pix* intPtr = pix;
-			int result;
-			if (intPtr != null)
-			{
-				result = LeptApi.pixGetDepth((Pix*)intPtr);
-			}
-			else
-			{
-				int num = 0;
-				result = num;
-			}
-
-			return result;
-		}
+		get { return pix != null ? LeptApi.pixGetDepth(pix) : 0; }
 		set { LeptApi.pixSetDepth(pix, value); }
 	}
 
@@ -172,21 +97,9 @@ public partial class LeptImage : IDisposable
 	{
 		get
 		{
-			Pix* intPtr = pix;
-			int result;
-			if (intPtr != null)
-			{
-				// Reads the Pix field at byte offset 24 directly, so this depends on the native
-				// struct layout matching the Leptonica build.
-				result = *(int*)((byte*)(nint)intPtr + 24);
-			}
-			else
-			{
-				int num = 0;
-				result = num;
-			}
-
-			return result;
+			// Reads the Pix field at byte offset 24 directly, so this depends on the native
+			// struct layout matching the Leptonica build.
+			return pix != null ? *(int*)((byte*)pix + 24) : 0;
 		}
 	}
 
@@ -194,61 +107,19 @@ public partial class LeptImage : IDisposable
 	{
 		get
 		{
-			Pix* intPtr = pix;
-			int result;
-			if (intPtr != null)
-			{
-				// Same raw read as HorizontalResolution, at offset 28.
-				result = *(int*)((byte*)(nint)intPtr + 28);
-			}
-			else
-			{
-				int num = 0;
-				result = num;
-			}
-
-			return result;
+			// Same raw read as HorizontalResolution, at offset 28.
+			return pix != null ? *(int*)((byte*)pix + 28) : 0;
 		}
 	}
 
 	public unsafe int SamplesPerPixel
 	{
-		get
-		{
-			Pix* intPtr = pix;
-			int result;
-			if (intPtr != null)
-			{
-				result = LeptApi.pixGetSpp((Pix*)intPtr);
-			}
-			else
-			{
-				int num = 0;
-				result = num;
-			}
-
-			return result;
-		}
+		get { return pix != null ? LeptApi.pixGetSpp(pix) : 0; }
 	}
 
 	public unsafe int WordsPerLine
 	{
-		get
-		{
-			Pix* intPtr = pix;
-			int result;
-			if (intPtr != null)
-			{
-				result = LeptApi.pixGetWpl((Pix*)intPtr);
-			}
-			else
-			{
-				int num = 0;
-				result = num;
-			}
-
-			return result;
-		}
+		get { return pix != null ? LeptApi.pixGetWpl(pix) : 0; }
 	}
 
 	/// <summary>
@@ -258,23 +129,7 @@ public partial class LeptImage : IDisposable
 	/// </summary>
 	public unsafe IntPtr Data
 	{
-		get
-		{
-			Pix* intPtr = pix;
-			IntPtr result;
-			if (intPtr != null)
-			{
-				IntPtr intPtr2 = new IntPtr(LeptApi.pixGetData((Pix*)intPtr));
-				result = intPtr2;
-			}
-			else
-			{
-				IntPtr zero = IntPtr.Zero;
-				result = zero;
-			}
-
-			return result;
-		}
+		get { return pix != null ? new IntPtr(LeptApi.pixGetData(pix)) : IntPtr.Zero; }
 	}
 
 	public LeptImage ClipRectangle(Rectangle rect)
@@ -333,26 +188,26 @@ public partial class LeptImage : IDisposable
 
 	public unsafe LeptImage Rotate90(RotateMode mode)
 	{
-		Pix* intPtr;
-		// Mode 0 rotates by 180. Any other value is passed straight to pixRotate90 as its
+		Pix* rotated;
+		// Rotate180 rotates by 180. Any other value is passed straight to pixRotate90 as its
 		// direction.
-		if ((int)mode != 0)
+		if (mode != RotateMode.Rotate180)
 		{
-			intPtr = LeptApi.pixRotate90(pix, (int)mode);
+			rotated = LeptApi.pixRotate90(pix, (int)mode);
 		}
 		else
 		{
-			intPtr = LeptApi.pixRotate180(null, pix);
+			rotated = LeptApi.pixRotate180(null, pix);
 		}
 
-		return new LeptImage(intPtr);
+		return new LeptImage(rotated);
 	}
 
 	public unsafe LeptImage Rotate(float angle, RotateType type, BringInColor incolor, int width, int height)
 	{
 		// The angle in degrees is multiplied by LeptApi.DegToRad before reaching pixRotate. Width
 		// and height pass through unchanged.
-		return new LeptImage(LeptApi.pixRotate(pix, (float)((double)LeptApi.DegToRad * unchecked((double)angle)), (int)type, (int)incolor, width, height));
+		return new LeptImage(LeptApi.pixRotate(pix, LeptApi.DegToRad * angle, (int)type, (int)incolor, width, height));
 	}
 
 	public unsafe LeptImage Scale(float scalex, float scaley)
@@ -508,20 +363,9 @@ public partial class LeptImage : IDisposable
 
 	public unsafe LeptImage ConvertTo1(int threshold)
 	{
-		int num;
 		// Zero selects the default threshold of 130. Any other value, including negatives, is
 		// passed through as given.
-		if (threshold != 0)
-		{
-			num = threshold;
-		}
-		else
-		{
-			num = 130;
-		}
-
-		threshold = num;
-		return new LeptImage(LeptApi.pixConvertTo1(pix, threshold));
+		return new LeptImage(LeptApi.pixConvertTo1(pix, threshold != 0 ? threshold : 130));
 	}
 
 	public unsafe LeptImage ConvertTo1BySampling(int factor, int threshold)
@@ -629,12 +473,11 @@ public partial class LeptImage : IDisposable
 
 	public unsafe FileFormat GetFileFormat()
 	{
-		Pix* intPtr = pix;
-		if (intPtr != null)
+		if (pix != null)
 		{
 			// The input-format field at offset 32 of the Pix struct. An empty image reports
 			// IFF_UNKNOWN.
-			return (FileFormat)(*(int*)((byte*)(nint)intPtr + 32));
+			return (FileFormat)(*(int*)((byte*)pix + 32));
 		}
 
 		return FileFormat.IFF_UNKNOWN;
@@ -651,12 +494,10 @@ public partial class LeptImage : IDisposable
 	/// </summary>
 	public unsafe IntPtr GetPIXHandle()
 	{
-		IntPtr intPtr = new IntPtr(pix);
-		return intPtr;
+		return new IntPtr(pix);
 	}
 
-	[HandleProcessCorruptedStateExceptions]
-	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+	protected virtual void Dispose(bool disposing)
 	{
 		if (disposing)
 		{
