@@ -17,7 +17,7 @@ namespace PDFiumWrapper
             // Takes the width and height in inches and scales each by its own axis resolution. The
             // int cast truncates toward zero rather than rounding: Letter at 96 dpi gives 8.5 * 96
             // = 816 by 11 * 96 = 1056 exactly, but fractional results lose their remainder.
-            Func<double,double,Point> ConvertToInches = (width,height)=>{
+            Func<double,double,Point> ConvertFromInches = (width,height)=>{
                 return new Point(
                     (int) (width*dpiX),
                     (int) (height*dpiY));
@@ -39,37 +39,37 @@ namespace PDFiumWrapper
             switch (kind)
             {
                 case PaperKind.Letter:
-                    result = ConvertToInches(8.5,11);
+                    result = ConvertFromInches(8.5,11);
                     break;
                 case PaperKind.Legal:
-                    result = ConvertToInches(8.50, 14);
+                    result = ConvertFromInches(8.50, 14);
                     break;
                 case PaperKind.A4:
                     result = ConvertFromMM(210, 297);
                     break;
                 case PaperKind.CSheet:
-                    result = ConvertToInches(17, 22);
+                    result = ConvertFromInches(17, 22);
                     break;
                 case PaperKind.DSheet:
-                    result = ConvertToInches(22, 34);
+                    result = ConvertFromInches(22, 34);
                     break;
                 case PaperKind.ESheet:
-                    result = ConvertToInches(34, 44);
+                    result = ConvertFromInches(34, 44);
                     break;
                 case PaperKind.LetterSmall:
-                    result = ConvertToInches(8.5, 11);
+                    result = ConvertFromInches(8.5, 11);
                     break;
                 case PaperKind.Tabloid:
-                    result = ConvertToInches(11, 17);
+                    result = ConvertFromInches(11, 17);
                     break;
                 case PaperKind.Ledger:
-                    result = ConvertToInches(17, 11);
+                    result = ConvertFromInches(17, 11);
                     break;
                 case PaperKind.Statement:
-                    result = ConvertToInches(5.5, 8.5);
+                    result = ConvertFromInches(5.5, 8.5);
                     break;
                 case PaperKind.Executive:
-                    result = ConvertToInches(7.25, 10.5);
+                    result = ConvertFromInches(7.25, 10.5);
                     break;
                 case PaperKind.A3:
                     result = ConvertFromMM(297, 420);
@@ -87,34 +87,34 @@ namespace PDFiumWrapper
                     result = ConvertFromMM(182, 257);
                     break;
                 case PaperKind.Folio:
-                    result = ConvertToInches(8.5, 13);
+                    result = ConvertFromInches(8.5, 13);
                     break;
                 case PaperKind.Quarto:
                     result = ConvertFromMM(215, 275);
                     break;
                 case PaperKind.Standard10x14:
-                    result = ConvertToInches(10, 14);
+                    result = ConvertFromInches(10, 14);
                     break;
                 case PaperKind.Standard11x17:
-                    result = ConvertToInches(11, 17);
+                    result = ConvertFromInches(11, 17);
                     break;
                 case PaperKind.Note:
-                    result = ConvertToInches(8.5, 11);
+                    result = ConvertFromInches(8.5, 11);
                     break;
                 case PaperKind.Number9Envelope:
-                    result = ConvertToInches(3.875, 8.875);
+                    result = ConvertFromInches(3.875, 8.875);
                     break;
                 case PaperKind.Number10Envelope:
-                    result = ConvertToInches(4.125, 9.5);
+                    result = ConvertFromInches(4.125, 9.5);
                     break;
                 case PaperKind.Number11Envelope:
-                    result = ConvertToInches(4.5, 10.375);
+                    result = ConvertFromInches(4.5, 10.375);
                     break;
                 case PaperKind.Number12Envelope:
-                    result = ConvertToInches(4.75, 11);
+                    result = ConvertFromInches(4.75, 11);
                     break;
                 case PaperKind.Number14Envelope:
-                    result = ConvertToInches(5, 11.5);
+                    result = ConvertFromInches(5, 11.5);
                     break;
                 case PaperKind.DLEnvelope:
                     result = ConvertFromMM(110, 220);
@@ -147,55 +147,55 @@ namespace PDFiumWrapper
                     result = ConvertFromMM(110, 230);
                     break;
                 case PaperKind.MonarchEnvelope:
-                    result = ConvertToInches(3.875, 7.5);
+                    result = ConvertFromInches(3.875, 7.5);
                     break;
                 case PaperKind.PersonalEnvelope:
-                    result = ConvertToInches(3.625, 6.5);
+                    result = ConvertFromInches(3.625, 6.5);
                     break;
                 case PaperKind.USStandardFanfold:
-                    result = ConvertToInches(14.875, 11);
+                    result = ConvertFromInches(14.875, 11);
                     break;
                 case PaperKind.GermanStandardFanfold:
-                    result = ConvertToInches(8.5, 12);
+                    result = ConvertFromInches(8.5, 12);
                     break;
                 case PaperKind.GermanLegalFanfold:
-                    result = ConvertToInches(8.5, 13);
+                    result = ConvertFromInches(8.5, 13);
                     break;
                 case PaperKind.JapanesePostcard:
                     result = ConvertFromMM(100, 148);
                     break;
                 case PaperKind.Standard9x11:
-                    result = ConvertToInches(9, 11);
+                    result = ConvertFromInches(9, 11);
                     break;
                 case PaperKind.Standard10x11:
-                    result = ConvertToInches(10, 11);
+                    result = ConvertFromInches(10, 11);
                     break;
                 case PaperKind.Standard15x11:
-                    result = ConvertToInches(15, 11);
+                    result = ConvertFromInches(15, 11);
                     break;
                 case PaperKind.InviteEnvelope:
                     result = ConvertFromMM(220, 220);
                     break;
                 case PaperKind.LetterExtra:
-                    result = ConvertToInches(9.275, 12);
+                    result = ConvertFromInches(9.275, 12);
                     break;
                 case PaperKind.LegalExtra:
-                    result = ConvertToInches(9.275, 15);
+                    result = ConvertFromInches(9.275, 15);
                     break;
                 case PaperKind.TabloidExtra:
-                    result = ConvertToInches(11.69, 18);
+                    result = ConvertFromInches(11.69, 18);
                     break;
                 case PaperKind.A4Extra:
-                    result = ConvertToInches(9.27, 12.69);
+                    result = ConvertFromInches(9.27, 12.69);
                     break;
                 case PaperKind.LetterTransverse:
-                    result = ConvertToInches(8.275, 11);
+                    result = ConvertFromInches(8.275, 11);
                     break;
                 case PaperKind.A4Transverse:
                     result = ConvertFromMM(210, 297);
                     break;
                 case PaperKind.LetterExtraTransverse:
-                    result = ConvertToInches(9.275, 12);
+                    result = ConvertFromInches(9.275, 12);
                     break;
                 case PaperKind.APlus:
                     result = ConvertFromMM(227, 356);
@@ -204,7 +204,7 @@ namespace PDFiumWrapper
                     result = ConvertFromMM(305, 487);
                     break;
                 case PaperKind.LetterPlus:
-                    result = ConvertToInches(8.5, 12.69);
+                    result = ConvertFromInches(8.5, 12.69);
                     break;
                 case PaperKind.A4Plus:
                     result = ConvertFromMM(210, 330);
@@ -254,7 +254,7 @@ namespace PDFiumWrapper
                 // The rotated kinds from here on are the landscape forms of sizes listed above,
                 // with width and height exchanged.
                 case PaperKind.LetterRotated:
-                    result = ConvertToInches(11, 8.5);
+                    result = ConvertFromInches(11, 8.5);
                     break;
                 case PaperKind.A3Rotated:
                     result = ConvertFromMM(420, 297);
@@ -287,7 +287,7 @@ namespace PDFiumWrapper
                     result = ConvertFromMM(205, 90);
                     break;
                 case PaperKind.Standard12x11:
-                    result = ConvertToInches(12, 11);
+                    result = ConvertFromInches(12, 11);
                     break;
                 case PaperKind.JapaneseEnvelopeYouNumber4:
                     result = ConvertFromMM(105, 235);
