@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
-using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
 using System.ComponentModel;
-using Action = System.Action;
 
 namespace Midero.WinForms
 {
@@ -239,7 +237,7 @@ namespace Midero.WinForms
                     return imageSize;
 
                 case ScaleType.ByScale:
-                    size.Width = ((int)(imageSize.Width * this.ScaleFactor));
+                    size.Width = (int)(imageSize.Width * this.ScaleFactor);
                     size.Height = (int)(imageSize.Height * this.ScaleFactor);
                     return size;
 

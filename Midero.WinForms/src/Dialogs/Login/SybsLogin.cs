@@ -1,9 +1,5 @@
-using Midero.WinForms.Properties;
-
 using iAnywhere.Data.SQLAnywhere;
 using System;
-using System.ComponentModel.Design;
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace Midero.WinForms.Dialogs.Login
@@ -61,7 +57,7 @@ namespace Midero.WinForms.Dialogs.Login
                 if (check2.Checked)
                     comm_links += "shmem";
                 csb.CommLinks = comm_links.TrimEnd(new char[] { ',' });
-            } // check2
+            } // check1
 
             // Disabled timeouts (TCP/IP off) are left out. A value equal to its default is left
             // out too, so the server keeps its own setting.
@@ -118,7 +114,7 @@ namespace Midero.WinForms.Dialogs.Login
         {
             try
             {
-                using (WaitCursor wc = new WaitCursor())
+                using (new WaitCursor())
                 {
                     if (TLSOptions.ShowDialog(this) == DialogResult.OK)
                         edit5.Text = TLSOptions.ToString();
@@ -128,7 +124,7 @@ namespace Midero.WinForms.Dialogs.Login
             {
                 WFMessageBox.Error(ex);
             } // catch
-        } // buttons1_Click
+        } // button1_Click
 
         protected override void Dispose(bool disposing)
         {
@@ -427,5 +423,5 @@ namespace Midero.WinForms.Dialogs.Login
             this.StartPosition = FormStartPosition.CenterParent;
             this.ResumeLayout(false);
         } // InitializeComponent
-    } // LoginDialog
+    } // TLoginDlg
 } // Midero.WinForms.Dialogs.Login

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using System.ComponentModel.Design;
 
 namespace Midero.WinForms.Dialogs.Login
 {

@@ -117,10 +117,9 @@ namespace Midero.WinForms.Dialogs.Login
                 SQLFreeEnv(henv);
             } // henv
 
-            string Default = string.Empty;
             combo1.Sorted = false;
             combo1.Items.Insert(0, Resources.ResSybase.ODBCEmpty);
-            combo1.SelectedIndex = combo1.FindStringExact(Default);
+            combo1.SelectedIndex = combo1.FindStringExact(string.Empty);
             if (combo1.SelectedIndex < 0)
                 combo1.SelectedIndex = 0;
         } // ListODBCsources
