@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
 namespace zbarnet
@@ -42,7 +43,7 @@ namespace zbarnet
 
         public ZBarcode[] Scan(Pix pixs)
         {
-            System.Collections.Generic.List<ZBarcode> ret = new System.Collections.Generic.List<ZBarcode>();
+            List<ZBarcode> ret = new List<ZBarcode>();
             // The image is disposed inside this block, before pixs8 frees the pixel buffer it
             // points at.
             using (Pix pixs8 = pixs.ConvertTo8(false))

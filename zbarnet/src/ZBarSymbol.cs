@@ -49,7 +49,7 @@ namespace zbarnet
             get
             {
                 // Reads up to the first zero byte; DataLength gives the full native byte count.
-                System.IntPtr ptr = ZBarApi.zbar_symbol_get_data(handle);
+                IntPtr ptr = ZBarApi.zbar_symbol_get_data(handle);
                 if (ptr != IntPtr.Zero)
                     return Marshal.PtrToStringAnsi(ptr);
                 return null;
