@@ -189,7 +189,7 @@ public partial class LeptImage : IDisposable
 	public unsafe LeptImage Rotate90(RotateMode mode)
 	{
 		Pix* rotated;
-		// Rotate180 rotates by 180. Any other value is passed straight to pixRotate90 as its
+		// Rotate180 goes to pixRotate180. Any other mode is passed straight to pixRotate90 as its
 		// direction.
 		if (mode != RotateMode.Rotate180)
 		{
